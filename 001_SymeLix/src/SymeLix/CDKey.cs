@@ -29,7 +29,7 @@ namespace SymeLix
     /// </summary>
     private unsafe CRmaCdKey3* m_CDKey;
 
-    public CDKey(string keyString)
+    public CDKey(string keyString) : this()
     {
       UnmanagedHelpers.wf(System.Reflection.Assembly.GetCallingAssembly());
       KeyString = keyString;

@@ -28,8 +28,8 @@ namespace InstallLicense
       string s = Rhino.UI.Localization.LocalizeString("Enter a CD-Key from a previous version of [PRODUCT] to prove upgrade eligibility:", 36);
       switch (Wizard.ProductToValidate)
       {
-        case ZooCommon.Product.Bongo2: s = s.Replace("[PRODUCT]", "Bongo"); break;
-        case ZooCommon.Product.Rhino5: 
+        case Product.Bongo2: s = s.Replace("[PRODUCT]", "Bongo"); break;
+        case Product.Rhino5: 
         default:
           s = s.Replace("[PRODUCT]", "Rhino");
           break;

@@ -26,7 +26,8 @@ namespace InstallLicense
         private System.Windows.Forms.Label label8;
         private System.Windows.Forms.TextBox textValidationCode;
 
-        public ValidationPanel_ValidateManually()
+        public ValidationPanel_ValidateManually(ValidationWizard parentWizard)
+            : base(parentWizard)
         {
             InitializeComponent();
             NextButtonClicked = ValidateManually_NextButtonClicked;
@@ -41,17 +42,17 @@ namespace InstallLicense
                 ShowError(Rhino.UI.Localization.LocalizeString("Unable to obtain Administrator Permissions. Please contact your system administrator for proper credentials.",62));
                 return;
             }
-            labelCdKey.Text = Wizard.m_cdkey;
+            labelCdKey.Text = Wizard.CdKey;
         }
 
         void ShowError(string msg)
         {
             // With a null or blank message, the error panel keeps whatever text it already has.
             if (!string.IsNullOrWhiteSpace(msg) )
-                Wizard.m_panel_error.Text = msg;
+                Wizard.PanelError.Text = msg;
 
-            Wizard.m_panel_error.BackButtonText = "< Back";
-            Wizard.ShowPanel(Wizard.m_panel_error);
+            Wizard.PanelError.BackButtonText = "< Back";
+            Wizard.ShowPanel(Wizard.PanelError);
         }
 
         /// <summary>
@@ -72,7 +73,7 @@ namespace InstallLicense
             switch (rc)
             {
                 case ValidationReturnCodes.Success:
-                    Wizard.ShowPanel(Wizard.m_panel_complete);
+                    Wizard.ShowPanel(Wizard.PanelComplete);
                     break;
 
                 case ValidationReturnCodes.InvalidValidationCode:

@@ -90,6 +90,10 @@ namespace InstallLicense
       m_worker.DoWork += DetectValidationServer;
       m_worker.RunWorkerCompleted += DetectValidationServerCompleted;
       m_transport_format = transportFormat;
+      // The ValidationServer setting, where present, replaces the validation server's address.
+      string validation_server = GetSetting("ValidationServer");
+      if (!String.IsNullOrEmpty(validation_server))
+        m_validation_servers = new[] { validation_server };
 
       if (m_product_id == g_rhino_5_guid)
         m_product_name = "Rhino";
@@ -183,7 +187,7 @@ namespace InstallLicense
                                         LinkText = Rhino.UI.Localization.LocalizeString("Skip Registration",38),
                                         LinkClicked = RegistrationPanel1LinkClicked,
                                     });
-      Panels.Add(PanelRegistration2 = new ValidationPanelRegistration2(this)
+      Panels.Add(PanelRegistration2 = new ValidationPanel_Registration2(this)
                                     {
                                         Title = Rhino.UI.Localization.LocalizeString("Registration Information", 39),
                                         Text = "",
@@ -191,7 +195,7 @@ namespace InstallLicense
                                         BackButtonText = Rhino.UI.Localization.LocalizeString("< Back", 41),
                                         ShouldDisplay = true,
                                     });
-      Panels.Add(PanelRegistration3 = new ValidationPanelRegistration3(this)
+      Panels.Add(PanelRegistration3 = new ValidationPanel_Registration3(this)
                                     {
                                         Title = Rhino.UI.Localization.LocalizeString("Registration Information", 42),
                                         Text = "",
@@ -224,7 +228,7 @@ namespace InstallLicense
                                         PanelShown = SuppressCancelReturnCode,
                                         PanelSidebarImage =(ProductToValidate==Product.Bongo2) ? Properties.Resources.Sidebar_BongoValidationComplete : Properties.Resources.Sidebar_RhinoValidationComplete,
                                     });
-      Panels.Add(PanelValidateManually = new ValidationPanelValidateManually(this)
+      Panels.Add(PanelValidateManually = new ValidationPanel_ValidateManually(this)
                                     {
                                         Title = Rhino.UI.Localization.LocalizeString("Validate From Another Computer", 54),
                                         NextButtonText = nextString,
@@ -812,14 +816,14 @@ namespace InstallLicense
         fields.Add("device_id", DeviceId.ToString());
         fields.Add("device_name", DeviceName);
 
-        var registration2 = PanelRegistration2 as ValidationPanelRegistration2;
+        var registration2 = PanelRegistration2 as ValidationPanel_Registration2;
         if (registration2 != null)
         {
           fields.Add("p", String.Join(",", registration2.GetSelectedItems()));
           fields.Add("profession", registration2.GetSelectedProfession().ToString(CultureInfo.InvariantCulture));
         }
 
-        var registration3 = PanelRegistration3 as ValidationPanelRegistration3;
+        var registration3 = PanelRegistration3 as ValidationPanel_Registration3;
         if (registration3 != null)
           fields.Add("s", String.Join(",", registration3.GetSelectedItems()));
 

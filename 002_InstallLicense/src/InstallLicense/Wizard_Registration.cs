@@ -2,11 +2,213 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
 namespace InstallLicense
 {
+    #region Panel Registration1
+
+    /// <summary>
+    /// Wizard page that asks for the user's name, address and telephone. Callers read the text
+    /// boxes directly and the country as its numeric GeoId through GetSelectedCountryId.
+    /// </summary>
+    public class ValidationPanel_Registration1 : ValidationPanel_Base
+    {
+        private System.ComponentModel.IContainer components;
+        private System.Windows.Forms.Label labelName;
+        private System.Windows.Forms.Label labelNamePhonetic;
+        private System.Windows.Forms.Label labelOrganization;
+        private System.Windows.Forms.Label labelAddress;
+        private System.Windows.Forms.Label labelCity;
+        private System.Windows.Forms.Label labelState;
+        private System.Windows.Forms.Label labelZip;
+        private System.Windows.Forms.Label labelCountry;
+        private System.Windows.Forms.Label labelPhone;
+        private System.Windows.Forms.Label labelFax;
+        public System.Windows.Forms.TextBox textName;
+        public System.Windows.Forms.TextBox textNamePhonetic;
+        public System.Windows.Forms.TextBox textOrganization;
+        public System.Windows.Forms.TextBox textAddress1;
+        public System.Windows.Forms.TextBox textAddress2;
+        public System.Windows.Forms.TextBox textCity;
+        public System.Windows.Forms.TextBox textState;
+        public System.Windows.Forms.TextBox textZip;
+        public System.Windows.Forms.TextBox textZip2;
+        public System.Windows.Forms.TextBox textPhone;
+        public System.Windows.Forms.TextBox textFax;
+        private System.Windows.Forms.ComboBox comboCountries;
+
+        /// <summary>
+        /// Country name to its GeoId, as the framework's RegionInfo knows them. GeoIds are never 0,
+        /// so 0 stands for no country.
+        /// </summary>
+        System.Collections.Generic.Dictionary<string, int> m_countries = new Dictionary<string, int>();
+
+        public ValidationPanel_Registration1(ValidationWizard parentWizard)
+            : base(parentWizard)
+        {
+            InitializeComponent();
+            foreach (var culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
+            {
+                var region = new RegionInfo(culture.Name);
+                m_countries[region.EnglishName] = region.GeoId;
+            }
+            var countryKeys = new List<string>();
+            countryKeys.AddRange(m_countries.Keys);
+            countryKeys.Sort();
+            comboCountries.Items.AddRange(countryKeys.ToArray());
+
+            PanelShown = ThisPanelShown;
+        }
+
+        private void ThisPanelShown()
+        {
+            textName.Focus();
+        }
+
+        /// <summary>
+        /// Returns the GeoId of the chosen country, or 0 when none is chosen.
+        /// </summary>
+        public int GetSelectedCountryId()
+        {
+            if (m_countries.ContainsKey(comboCountries.Text))
+                return m_countries[comboCountries.Text];
+            return 0;
+        }
+
+        private void ValidationPanel_Registration1_Load(object sender, EventArgs e)
+        {
+            Rhino.UI.Localization.LocalizeForm(this);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+                components.Dispose();
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            var resources = new ComponentResourceManager(typeof(ValidationPanel_Registration1));
+            this.labelName = new Label();
+            this.labelNamePhonetic = new Label();
+            this.labelOrganization = new Label();
+            this.labelAddress = new Label();
+            this.labelCity = new Label();
+            this.labelState = new Label();
+            this.labelZip = new Label();
+            this.labelCountry = new Label();
+            this.labelPhone = new Label();
+            this.labelFax = new Label();
+            this.textName = new TextBox();
+            this.textNamePhonetic = new TextBox();
+            this.textOrganization = new TextBox();
+            this.textAddress1 = new TextBox();
+            this.textAddress2 = new TextBox();
+            this.textCity = new TextBox();
+            this.textState = new TextBox();
+            this.textZip = new TextBox();
+            this.textZip2 = new TextBox();
+            this.textPhone = new TextBox();
+            this.textFax = new TextBox();
+            this.comboCountries = new ComboBox();
+            this.SuspendLayout();
+            // 
+            // labels
+            // 
+            resources.ApplyResources(this.labelName, "labelName");
+            this.labelName.Name = "labelName";
+            resources.ApplyResources(this.labelNamePhonetic, "labelNamePhonetic");
+            this.labelNamePhonetic.Name = "labelNamePhonetic";
+            resources.ApplyResources(this.labelOrganization, "labelOrganization");
+            this.labelOrganization.Name = "labelOrganization";
+            resources.ApplyResources(this.labelAddress, "labelAddress");
+            this.labelAddress.Name = "labelAddress";
+            resources.ApplyResources(this.labelCity, "labelCity");
+            this.labelCity.Name = "labelCity";
+            resources.ApplyResources(this.labelState, "labelState");
+            this.labelState.Name = "labelState";
+            resources.ApplyResources(this.labelZip, "labelZip");
+            this.labelZip.Name = "labelZip";
+            resources.ApplyResources(this.labelCountry, "labelCountry");
+            this.labelCountry.Name = "labelCountry";
+            resources.ApplyResources(this.labelPhone, "labelPhone");
+            this.labelPhone.Name = "labelPhone";
+            resources.ApplyResources(this.labelFax, "labelFax");
+            this.labelFax.Name = "labelFax";
+            // 
+            // text boxes
+            // 
+            resources.ApplyResources(this.textName, "textName");
+            this.textName.Name = "textName";
+            resources.ApplyResources(this.textNamePhonetic, "textNamePhonetic");
+            this.textNamePhonetic.Name = "textNamePhonetic";
+            resources.ApplyResources(this.textOrganization, "textOrganization");
+            this.textOrganization.Name = "textOrganization";
+            resources.ApplyResources(this.textAddress1, "textAddress1");
+            this.textAddress1.Name = "textAddress1";
+            resources.ApplyResources(this.textAddress2, "textAddress2");
+            this.textAddress2.Name = "textAddress2";
+            resources.ApplyResources(this.textCity, "textCity");
+            this.textCity.Name = "textCity";
+            resources.ApplyResources(this.textState, "textState");
+            this.textState.Name = "textState";
+            resources.ApplyResources(this.textZip, "textZip");
+            this.textZip.Name = "textZip";
+            resources.ApplyResources(this.textZip2, "textZip2");
+            this.textZip2.Name = "textZip2";
+            resources.ApplyResources(this.textPhone, "textPhone");
+            this.textPhone.Name = "textPhone";
+            resources.ApplyResources(this.textFax, "textFax");
+            this.textFax.Name = "textFax";
+            // 
+            // comboCountries
+            // 
+            this.comboCountries.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            this.comboCountries.AutoCompleteSource = AutoCompleteSource.ListItems;
+            this.comboCountries.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboCountries.FormattingEnabled = true;
+            resources.ApplyResources(this.comboCountries, "comboCountries");
+            this.comboCountries.Name = "comboCountries";
+            // 
+            // ValidationPanel_Registration1
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.Controls.Add(this.labelName);
+            this.Controls.Add(this.textName);
+            this.Controls.Add(this.labelNamePhonetic);
+            this.Controls.Add(this.textNamePhonetic);
+            this.Controls.Add(this.labelOrganization);
+            this.Controls.Add(this.textOrganization);
+            this.Controls.Add(this.labelAddress);
+            this.Controls.Add(this.textAddress1);
+            this.Controls.Add(this.textAddress2);
+            this.Controls.Add(this.labelCity);
+            this.Controls.Add(this.textCity);
+            this.Controls.Add(this.labelState);
+            this.Controls.Add(this.textState);
+            this.Controls.Add(this.labelZip);
+            this.Controls.Add(this.textZip);
+            this.Controls.Add(this.textZip2);
+            this.Controls.Add(this.labelCountry);
+            this.Controls.Add(this.comboCountries);
+            this.Controls.Add(this.labelPhone);
+            this.Controls.Add(this.textPhone);
+            this.Controls.Add(this.labelFax);
+            this.Controls.Add(this.textFax);
+            this.Name = "ValidationPanel_Registration1";
+            this.Load += new EventHandler(this.ValidationPanel_Registration1_Load);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+
+    #endregion
+
     #region Panel Registration2
 
     /// <summary>
@@ -71,7 +273,8 @@ namespace InstallLicense
             { Rhino.UI.Localization.LocalizeString("Other", 71), 8},
         };
 
-        public ValidationPanel_Registration2()
+        public ValidationPanel_Registration2(ValidationWizard parentWizard)
+            : base(parentWizard)
         {
             InitializeComponent();
             // The checkboxes are sorted by their localized text, so the order follows the current
@@ -292,7 +495,8 @@ namespace InstallLicense
             { Rhino.UI.Localization.LocalizeString("VRay", 147), 51},
         };
 
-        public ValidationPanel_Registration3()
+        public ValidationPanel_Registration3(ValidationWizard parentWizard)
+            : base(parentWizard)
         {
             InitializeComponent();
             var productKeys = new List<string>();

@@ -1280,7 +1280,7 @@ namespace ZooCommon
     {
       // This is true only while the network license is not checked out. Loaned-out and checked-out
       // states have their own tests.
-      if (LicenseNodeType.Network == this.NodeType && LicenseStateType.NotCheckedOut == this.Status.StateType)
+      if (LicenseNodeType.Network == this.NodeType && LicenseStateType.Available == this.Status.StateType)
       {
         return true;
       }
