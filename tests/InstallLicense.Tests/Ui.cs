@@ -121,7 +121,6 @@ namespace InstallLicense.Tests
       timer.Start();
       Field<Button>(wizard, "m_NextButton").PerformClick();
       timer.Dispose();
-      Application.DoEvents();
       return shown;
     }
 
