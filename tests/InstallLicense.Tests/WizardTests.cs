@@ -136,7 +136,7 @@ namespace InstallLicense.Tests
       Ui.Field<TextBox>(wizard.PanelValidateManually, "textValidationCode").Text = "123-456";
       Ui.Next(wizard);
       Assert.Same(wizard.PanelError, Ui.Current(wizard));
-      Assert.Contains("incorrect", wizard.PanelError.Text);
+      Assert.Contains("incorrect", ErrorMessage(wizard));
       wizard.Close();
 
       ValidationWizard again = Ui.Wizard(m_id);
@@ -179,11 +179,23 @@ namespace InstallLicense.Tests
     }
 
     [Fact]
-    public void ClosingBeforeTheEndCancels()
+    public void EveryPanelShowsAndClosingBeforeCompleteOrErrorCancels()
     {
+      ValidationWizard.SaveSetting("ValidationServer", "http://127.0.0.1:" + FreePort());
+      ValidationWizard early = Ui.Wizard(m_id);
+      early.Close();
+      Assert.Equal(ValidationReturnCodes.Canceled, early.ExitCode);
+
       ValidationWizard wizard = Ui.Wizard(m_id);
+      foreach (ValidationPanel_Base panel in wizard.Panels)
+      {
+        wizard.ShowPanel(panel);
+        Assert.Same(panel, Ui.Current(wizard));
+        if (panel == wizard.PanelSearchingForServer)
+          Ui.Pump(() => Ui.Current(wizard) == wizard.PanelServerNotFound);
+      }
       wizard.Close();
-      Assert.Equal(ValidationReturnCodes.Canceled, wizard.ExitCode);
+      Assert.Equal(ValidationReturnCodes.UnknownFailure, wizard.ExitCode);
     }
   }
 }

@@ -12,89 +12,59 @@ namespace InstallLicense
   {
     public static string GetKeyTransportFormat(string cdKey)
     {
-      try
-      {
-        using (CDKey key = new CDKey(cdKey))
-          return key.TransportFormat;
-      }
-      catch (InvalidCdKeyException)
-      {
-        return "";
-      }
+      return Answer(() => { using (CDKey key = new CDKey(cdKey)) return key.TransportFormat; }, "");
     }
 
     public static string GetKeyProductName(string cdKey)
     {
-      try
-      {
-        return Util.GetKeyProductName(cdKey);
-      }
-      catch (InvalidCdKeyException)
-      {
-        return "";
-      }
+      return Answer(() => Util.GetKeyProductName(cdKey), "");
     }
 
     public static string GetKeySerialNumber(string cdKey)
     {
-      try
-      {
-        return Util.GetKeySerialNumber(cdKey);
-      }
-      catch (InvalidCdKeyException)
-      {
-        return "";
-      }
+      return Answer(() => Util.GetKeySerialNumber(cdKey), "");
     }
 
     public static bool GetKeyUpgrade(string cdKey)
     {
-      try
-      {
-        return Util.GetKeyUpgrade(cdKey);
-      }
-      catch (InvalidCdKeyException)
-      {
-        return false;
-      }
+      return Answer(() => Util.GetKeyUpgrade(cdKey), false);
     }
 
     public static string GetKeyFromTransportFormat(string transportFormat)
     {
-      try
-      {
-        using (CDKey key = new CDKey { TransportFormat = transportFormat })
-          return key.KeyString;
-      }
-      catch (InvalidCdKeyException)
-      {
-        return "";
-      }
+      return FromTransportFormat(transportFormat, key => key.KeyString, "");
     }
 
     public static bool LicenseIsValidated(string transportFormat)
     {
-      try
-      {
-        using (CDKey key = new CDKey { TransportFormat = transportFormat })
-          return key.IsValidated;
-      }
-      catch (InvalidCdKeyException)
-      {
-        return false;
-      }
+      return FromTransportFormat(transportFormat, key => key.IsValidated, false);
     }
 
     public static int GetDaysUntilActivationExpiration(string transportFormat)
     {
+      return FromTransportFormat(transportFormat, key => key.DaysUntilActivationExpiration, 0);
+    }
+
+    /// <summary>
+    /// Reads one thing of the key in transportFormat.
+    /// </summary>
+    private static T FromTransportFormat<T>(string transportFormat, Func<CDKey, T> read, T refused)
+    {
+      return Answer(() => { using (CDKey key = new CDKey { TransportFormat = transportFormat }) return read(key); }, refused);
+    }
+
+    /// <summary>
+    /// Returns what ask answers, or refused when the engine refuses the key.
+    /// </summary>
+    private static T Answer<T>(Func<T> ask, T refused)
+    {
       try
       {
-        using (CDKey key = new CDKey { TransportFormat = transportFormat })
-          return key.DaysUntilActivationExpiration;
+        return ask();
       }
       catch (InvalidCdKeyException)
       {
-        return 0;
+        return refused;
       }
     }
 
