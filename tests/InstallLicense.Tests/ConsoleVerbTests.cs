@@ -142,6 +142,14 @@ namespace InstallLicense.Tests
     }
 
     [Fact]
+    public void KeyDisposedTwiceReleasesItsNativeKeyOnce()
+    {
+      var key = new SymeLix.CDKey();
+      key.Dispose();
+      key.Dispose();
+    }
+
+    [Fact]
     public void KeyHelpersAnswerEmptyForKeysTheEngineRefuses()
     {
       foreach (string text in new[] { null, "", "NOT-A-KEY" })

@@ -76,8 +76,9 @@ namespace SymeLix
       CRmaCdKey3* ptr = this.m_CDKey;
       if (ptr != null)
       {
-        // Releases the native key through wg; the pointer field is left as it was.
+        // Releases the native key through wg and clears the pointer, so it is released only once.
         UnmanagedHelpers.wg(ptr, 1u);
+        this.m_CDKey = null;
       }
     }
 
@@ -106,6 +107,7 @@ namespace SymeLix
         if (ptr != null)
         {
           UnmanagedHelpers.wg(ptr, 1u);
+          this.m_CDKey = null;
         }
       }
     }
