@@ -86,6 +86,25 @@ namespace InstallLicense.Tests
     }
 
     [Fact]
+    public void SettingsFileWithAnotherRootKeepsWhatIsWritten()
+    {
+      Directory.CreateDirectory(ZooClientSettings.LicenseFolder(true));
+      string file = Path.Combine(ZooClientSettings.LicenseFolder(true), "ZooClient.settings");
+      File.WriteAllText(file, "<Settings/>");
+      try
+      {
+        string value;
+        Assert.True(ZooClientSettingsXmlFile.WriteAttributeValue(true, "Server", "Name", "zoo.example"));
+        Assert.True(ZooClientSettingsXmlFile.GetAttributeValue(true, "Server", "Name", out value));
+        Assert.Equal("zoo.example", value);
+      }
+      finally
+      {
+        File.Delete(file);
+      }
+    }
+
+    [Fact]
     public void UnwritableMachineFolderFallsBackToUserFolder()
     {
       Guid id = Guid.NewGuid();

@@ -523,14 +523,15 @@ namespace ZooCommon
       }
 
       // This fallback is reached when no server name is configured or the configured one does not
-      // answer. If the domain default answers, a configured name is removed so later lookups fall
-      // through to the default.
+      // answer. If the domain default answers, a configured name is removed, from the registry and
+      // the cache, so later lookups fall through to the default.
       string default_host_name = DefaultHostName();
       if (!string.IsNullOrEmpty(default_host_name) && PingZooServer(default_host_name))
       {
         if (!string.IsNullOrEmpty(zoo_server_name))
         {
           RemoveZooServerKey();
+          SetZooServerName(String.Empty);
         }
         return true;
       }
@@ -569,9 +570,10 @@ namespace ZooCommon
             if (zooServerKey != null)
             {
               string tempZooServerName = (string)zooServerKey.GetValue(valueName);
-              // Trim throws when the value is missing, because the cast yields null. The catch
-              // below swallows that and the loop moves on to the local machine hive.
-              g_zoo_server_name = tempZooServerName.Trim();
+              // A missing value leaves the name as it was and the loop moves on to the local
+              // machine hive.
+              if (tempZooServerName != null)
+                g_zoo_server_name = tempZooServerName.Trim();
               zooServerKey.Close();
             }
             HKLM.Close();
@@ -682,8 +684,9 @@ namespace ZooCommon
     }
 
     /// <summary>
-    /// The channel is never closed or aborted, and any failure, including a timeout, just yields
-    /// false. The server counts as reachable only if the Echo call returns.
+    /// The channel factory, and with it the channel, is aborted once the call ends. Any failure,
+    /// including a timeout, just yields false. The server counts as reachable only if the Echo
+    /// call returns.
     /// </summary>
     public static bool PingZooServer(string hostName)
     {
@@ -696,6 +699,7 @@ namespace ZooCommon
         return false;
       }
       bool rc = false;
+      ChannelFactory<IZooClientService> channel_factory = null;
       try
       {
         // Create a binding and an endpoint to create a channel to communicate to the zoo host
@@ -703,7 +707,7 @@ namespace ZooCommon
         string zoo_url = String.Format("http://{0}:80/teltera/zoo/5/client/basic", hostName);
         EndpointAddress endpoint = new EndpointAddress(zoo_url);
 
-        ChannelFactory<IZooClientService> channel_factory = new ChannelFactory<IZooClientService>(binding, endpoint);
+        channel_factory = new ChannelFactory<IZooClientService>(binding, endpoint);
         IZooClientService zoo_client = channel_factory.CreateChannel();
 
         // Make the call
@@ -713,6 +717,11 @@ namespace ZooCommon
 
       // Something in communications failed. Return false
       catch { }
+      finally
+      {
+        if (channel_factory != null)
+          channel_factory.Abort();
+      }
 
       return rc;
     }
@@ -836,12 +845,13 @@ namespace ZooCommon
 
           // Check if the ZooClient root exists
           root = doc.SelectSingleNode("ZooClient");
-          // A missing root is created when requested but not appended to the document. Later
-          // changes hang off the detached node, so Save writes the document without them.
+          // A missing root is created when requested and takes the place of the document's
+          // element, so later changes are saved with the document.
           if (root == null && createIfNotFoundOrInvalid != false)
           {
             // Create the ZooClient root entry
             root = doc.CreateNode(System.Xml.XmlNodeType.Element, "ZooClient", null);
+            doc.ReplaceChild(root, doc.DocumentElement);
           }
           else if (root == null)
           {
@@ -1043,10 +1053,9 @@ namespace ZooCommon
           attNode.Value = value;
         }
 
-        // The return value of Save is ignored, so this reports success even when the file could
-        // not be written. The user fallback in WriteZooServerKey is then skipped.
-        csFile.Save();
-        return true;
+        // A file that could not be written reports failure, so WriteZooServerKey falls back to
+        // the user file.
+        return csFile.Save();
       }
       catch (Exception ex)
       {
