@@ -310,24 +310,24 @@ namespace InstallLicense
       {
         DebugLine("options contains 'cdkey'");
         saveLicenseToFile = false;
-        string _cdkey = keyValues["cdkey"];
+        string cdkey = keyValues["cdkey"];
         DebugLine("Calling LicenseUtil.GetKeyTransportFormat(cdkey)\r\n");
-        transportFormat = LicenseUtil.GetKeyTransportFormat(_cdkey);
-        string _sProduct = LicenseUtil.GetKeyProductName(_cdkey);
+        transportFormat = LicenseUtil.GetKeyTransportFormat(cdkey);
+        string product_name = LicenseUtil.GetKeyProductName(cdkey);
 
-        if (String.Compare(_sProduct, "Rhinoceros", StringComparison.OrdinalIgnoreCase) == 0)
+        if (String.Compare(product_name, "Rhinoceros", StringComparison.OrdinalIgnoreCase) == 0)
         {
           productGuid = ValidationWizard.g_rhino_5_guid;
         }
-        else if (String.Compare(_sProduct, "Bongo", StringComparison.OrdinalIgnoreCase) == 0)
+        else if (String.Compare(product_name, "Bongo", StringComparison.OrdinalIgnoreCase) == 0)
         {
           productGuid = ValidationWizard.g_bongo_2_guid;
         }
-        else if (String.Compare(_sProduct, "MacRhino", StringComparison.OrdinalIgnoreCase) == 0)
+        else if (String.Compare(product_name, "MacRhino", StringComparison.OrdinalIgnoreCase) == 0)
         {
           productGuid = ValidationWizard.g_rhino_5_guid;
         }
-        else if (String.Compare(_sProduct, "Flamingo", StringComparison.OrdinalIgnoreCase) == 0)
+        else if (String.Compare(product_name, "Flamingo", StringComparison.OrdinalIgnoreCase) == 0)
         {
           productGuid = ValidationWizard.g_rhino_5_guid;
         }
@@ -386,7 +386,7 @@ namespace InstallLicense
         	}
       }
 
-      bool IsElevated = options.Contains("elevated");
+      bool is_elevated = options.Contains("elevated");
 
       // The locale may be a numeric LCID such as 1036 or a culture name such as "fr-FR". An
       // invalid culture name throws, and the exception is swallowed here.
@@ -421,10 +421,10 @@ namespace InstallLicense
       // RemindAfter holds a local date in yyyy-MM-dd form. When it equals today, the wizard is
       // skipped for the rest of the day unless /always_show is given.
       string s_remind_after = ValidationWizard.GetSetting("RemindAfter");
-      string _strSetting = DateTime.Now.ToString("yyyy-MM-dd");
+      string today = DateTime.Now.ToString("yyyy-MM-dd");
       if (!options.Contains("/always_show"))
       {
-        if (_strSetting == s_remind_after)
+        if (today == s_remind_after)
         {
           DebugLine("Deferring for another day");
           return ValidationReturnCodes.Success;
@@ -438,12 +438,12 @@ namespace InstallLicense
       // check.
       try
       {
-        dlg = new ValidationWizard(productGuid, transportFormat, IsElevated, locale);
+        dlg = new ValidationWizard(productGuid, transportFormat, is_elevated, locale);
       }
-      catch (Exception _e)
+      catch (Exception ex)
       {
-        DebugLine("Exception {0}", _e.Message);
-        DebugLine(_e.StackTrace);
+        DebugLine("Exception {0}", ex.Message);
+        DebugLine(ex.StackTrace);
         return ValidationReturnCodes.UnknownFailure;
       }
 
@@ -489,10 +489,10 @@ namespace InstallLicense
           return ValidationReturnCodes.Success;
         }
       }
-      catch (Exception _e)
+      catch (Exception ex)
       {
         // Exceptions are only logged, and the exit code still comes from the wizard.
-        DebugLine("Exception {0}", _e.Message);
+        DebugLine("Exception {0}", ex.Message);
       }
 
       DebugLine("Program Exiting with Exit Code {0}.\r\n", dlg.ExitCode);
