@@ -1105,7 +1105,7 @@ namespace InstallLicense
     {
       get
       {
-        bool mac_used = true;
+        bool uuid_used = true;
         // The id is computed once per process and cached in a static field. Guid.Empty marks "not
         // yet computed".
         if (m_device_id == Guid.Empty)
@@ -1113,7 +1113,7 @@ namespace InstallLicense
           string dev_id = WindowsBiosSerialNumber;
           if (String.IsNullOrWhiteSpace(dev_id))
           {
-            mac_used = false;
+            uuid_used = false;
             // This fallback runs when no usable UUID is found. If no adapter qualifies, MacAddress
             // returns null.
             dev_id = MacAddress.ToString();
@@ -1128,9 +1128,9 @@ namespace InstallLicense
             byte[] devData = rgbDevHash.Take(16).ToArray();
             // The low four bits of the last byte are cleared and then used as a source flag. For
             // example, 0xAB becomes 0xA0, and it becomes 0xA1 when the network address was hashed
-            // because no system UUID was found. mac_used is false exactly in that fallback case.
+            // because no system UUID was found. uuid_used is false exactly in that fallback case.
             devData[15] = (byte)((devData[15] >> 4) << 4);
-            if (!mac_used)
+            if (!uuid_used)
               devData[15] |= 0x01;
             m_device_id = new Guid(devData);
           }
