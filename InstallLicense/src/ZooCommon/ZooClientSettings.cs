@@ -225,7 +225,7 @@ namespace ZooCommon
 
     public static string RegisteredOrganization()
     {
-      string reg_owner = String.Empty;
+      string reg_organization = String.Empty;
       try
       {
         RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -235,12 +235,12 @@ namespace ZooCommon
         if (regKey == null)
           return null;
 
-        reg_owner = (string)regKey.GetValue("organization");
+        reg_organization = (string)regKey.GetValue("organization");
         regKey.Close();
       }
       catch { }
 
-      return reg_owner;
+      return reg_organization;
     }
 
     private static string g_local_host_name = String.Empty;
@@ -541,7 +541,7 @@ namespace ZooCommon
     public static bool ReadZooServerKey()
     {
       bool rc = false;
-      RegistryKey HKLM = null;
+      RegistryKey baseKey = null;
       RegistryKey zooServerKey = null;
       string subkey = RegistrySubKey();
       string valueName = RegistryValueName();
@@ -557,16 +557,16 @@ namespace ZooCommon
           if (0 == i)
           {
             // Current user
-            HKLM = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
+            baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
           }
           else
           {
             // Local machine
-            HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+            baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
           }
-          if (HKLM != null)
+          if (baseKey != null)
           {
-            zooServerKey = HKLM.OpenSubKey(subkey);
+            zooServerKey = baseKey.OpenSubKey(subkey);
             if (zooServerKey != null)
             {
               string tempZooServerName = (string)zooServerKey.GetValue(valueName);
@@ -576,7 +576,7 @@ namespace ZooCommon
                 g_zoo_server_name = tempZooServerName.Trim();
               zooServerKey.Close();
             }
-            HKLM.Close();
+            baseKey.Close();
           }
         }
         // Something went wrong but we'll just ignore it
@@ -604,7 +604,7 @@ namespace ZooCommon
       bool rc = false;
       if (!string.IsNullOrEmpty(zooServerName))
       {
-        RegistryKey HKLM = null;
+        RegistryKey baseKey = null;
         RegistryKey zooServerKey = null;
         string subkey = RegistrySubKey();
         string valueName = RegistryValueName();
@@ -618,23 +618,23 @@ namespace ZooCommon
             if (0 == i)
             {
               // Local machine
-              HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+              baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             }
             else
             {
               // Current user
-              HKLM = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
+              baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
             }
-            if (HKLM != null)
+            if (baseKey != null)
             {
-              zooServerKey = HKLM.CreateSubKey(subkey);
+              zooServerKey = baseKey.CreateSubKey(subkey);
               if (zooServerKey != null)
               {
                 zooServerKey.SetValue(valueName, zooServerName);
                 zooServerKey.Close();
                 rc = true;
               }
-              HKLM.Close();
+              baseKey.Close();
             }
           }
           catch { }
@@ -648,7 +648,7 @@ namespace ZooCommon
 
     public static void RemoveZooServerKey()
     {
-      RegistryKey HKLM = null;
+      RegistryKey baseKey = null;
       RegistryKey zooServerKey = null;
       string subkey = RegistrySubKey();
       string valueName = RegistryValueName();
@@ -659,24 +659,24 @@ namespace ZooCommon
           if (0 == i)
           {
             // Local machine
-            HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+            baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
           }
           else
           {
             // Current user
-            HKLM = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
+            baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry32);
           }
-          if (HKLM != null)
+          if (baseKey != null)
           {
             // DeleteValue is called with throwOnMissingValue false, so a missing value is not an
             // error. A hive that cannot be opened for writing is silently skipped by the catch.
-            zooServerKey = HKLM.OpenSubKey(subkey, true);
+            zooServerKey = baseKey.OpenSubKey(subkey, true);
             if (zooServerKey != null)
             {
               zooServerKey.DeleteValue(valueName, false);
               zooServerKey.Close();
             }
-            HKLM.Close();
+            baseKey.Close();
           }
         }
         catch { }
