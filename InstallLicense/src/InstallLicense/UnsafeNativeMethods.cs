@@ -43,7 +43,7 @@ namespace InstallLicense
       b.FlatStyle = System.Windows.Forms.FlatStyle.System;
       // Reading Handle creates the window handle if it does not exist yet.
       HandleRef hr = new HandleRef(b, b.Handle);
-      IntPtr rc = SendMessageW(hr, 0x160C, new IntPtr(0), new IntPtr(1));
+      SendMessageW(hr, 0x160C, new IntPtr(0), new IntPtr(1));
     }
     #endregion
   }

@@ -127,17 +127,17 @@ namespace InstallLicense
         public void SetError(string message)
         {
             // There is no code, so the summary gets no code line.
-            SetError(message, (string)null);
+            SetError(message, null);
         }
 
         public void SetError(string message, string errorCode)
         {
-            SetError(message, (string)null, errorCode);
+            SetError(message, null, errorCode);
         }
 
         public void SetError(string message, ValidationReturnCodes error)
         {
-            SetError(message, (string)null, error);
+            SetError(message, null, error);
         }
 
         private void ErrorPanelShown()

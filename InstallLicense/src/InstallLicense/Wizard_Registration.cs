@@ -425,7 +425,7 @@ namespace InstallLicense
 
     #endregion
 
-    #region Panel Registration
+    #region Panel Registration3
 
     /// <summary>
     /// Wizard page that lists other design software as checkboxes. Callers read the ticked products
