@@ -74,12 +74,10 @@ namespace InstallLicense
             }
             catch { }
 
-            ValidationPanel_EnterUpgradeKey panel_enterUpgradeKey = Wizard.PanelEnterUpgradeKey;
-
             string upgradeSN = "";
             try
             {
-                CDKey upgradeCdKey = new CDKey(panel_enterUpgradeKey.textUpgradeFromCdKey.Text);
+                CDKey upgradeCdKey = new CDKey(Wizard.PanelEnterUpgradeKey.textUpgradeFromCdKey.Text);
                 upgradeSN = upgradeCdKey.SerialNumber;
             }
             catch (InvalidCdKeyException) { }

@@ -914,8 +914,7 @@ namespace InstallLicense
                   {
                     PanelComplete.ShouldDisplay = false;
                     PanelError.ShouldDisplay = true;
-                    string description = LicenseUtil.ValidationReturnCodeDescription(code, "");
-                    ((ValidationPanel_Error)PanelError).SetError(LicenseUtil.ValidationReturnCodeDescription(code, description), null, code);
+                    ((ValidationPanel_Error)PanelError).SetError(LicenseUtil.ValidationReturnCodeDescription(code, ""), null, code);
                   }
                   m_exit_code = code;
                 }
